@@ -483,7 +483,7 @@ namespace ZKInBioConnector
                 {
                     ret += DeleteDeviceData(h, "templatev10", "", "");
                     Thread.Sleep(100);
-                    ret += DeleteDeviceData(h, "multicard", "", "");
+                    ret += DeleteDeviceData(h, "multimcard", "", "");
                 }
                 this.StartRealTimeReads();
                 if (ret >= 0) return true;
