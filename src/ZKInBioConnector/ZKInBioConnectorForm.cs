@@ -184,8 +184,27 @@ namespace ZKInBioConnector
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
+            this.timerZkDevice = new System.Windows.Forms.Timer(this.components);
+            this._zkInBioDevice = new Axzkemkeeper.AxCZKEM();
+            this.SuspendLayout();
+            // 
+            // timerZkDevice
+            // 
+            this.timerZkDevice.Tick += new System.EventHandler(this.timerZkDevice_Tick);
+            // 
+            // _zkInBioDevice
+            // 
+            this._zkInBioDevice.Name = "_zkInBioDevice";
+            this._zkInBioDevice.OnConnected += new System.EventHandler(this._zkBioDevice_OnConnected);
+            this._zkInBioDevice.OnDisConnected += new System.EventHandler(this._zkBioDevice_OnDisConnected);
+            this._zkInBioDevice.OnFinger += new System.EventHandler(this._zkBioDevice_OnFinger);
+            // 
+            // ZKInBioConnectorForm
+            // 
+            this.Controls.Add(this._zkInBioDevice);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Text = "XtraForm1";
+            this.ResumeLayout(false);
         }
     }
 }
