@@ -102,7 +102,7 @@ namespace DeviceConnections
         {
             get
             {
-                return _ip;
+                return this._ip;
             }
         }
 

@@ -57,30 +57,33 @@ namespace
         return text;
     }
 
+    std::map<std::string, TableDef> MakeTables()
+    {
+        std::map<std::string, TableDef> tables;
+        tables["user"] = TableDef{ { "CardNo", "Pin", "Password", "Group", "StartTime", "EndTime", "SuperAuthorize" }, { "Pin" } };
+        tables["userauthorize"] = TableDef{ { "Pin", "AuthorizeTimezoneId", "AuthorizeDoorId" }, { "Pin", "AuthorizeDoorId" } };
+        tables["templatev10"] = TableDef{ { "Size", "UID", "Pin", "FingerID", "Valid", "Template", "Resverd", "EndTag" }, { "Pin", "FingerID" } };
+        TableDef timezone{ { "TimezoneId" }, { "TimezoneId" } };
+        const char* days[] = { "Sun", "Mon", "Tue", "Wed", "Thu", "Fri", "Sat", "Hol1", "Hol2", "Hol3" };
+        for (const char* day : days)
+        {
+            for (int i = 1; i <= 3; i++)
+            {
+                timezone.columns.push_back(std::string(day) + "Time" + std::to_string(i));
+            }
+        }
+        tables["timezone"] = timezone;
+        tables["holiday"] = TableDef{ { "Holiday", "HolidayType", "Loop" }, { "Holiday" } };
+        tables["transaction"] = TableDef{ { "Cardno", "Pin", "Verified", "DoorID", "EventType", "InOutState", "Time_second" }, {} };
+        tables["firstcard"] = TableDef{ { "Pin", "DoorID", "TimezoneID" }, { "Pin", "DoorID" } };
+        tables["multimcard"] = TableDef{ { "Index", "DoorId", "Group1", "Group2", "Group3", "Group4", "Group5" }, { "Index" } };
+        tables["inoutfun"] = TableDef{ { "Index", "EventType", "InAddr", "OutType", "OutAddr", "OutTime", "Reserved" }, { "Index" } };
+        return tables;
+    }
+
     const std::map<std::string, TableDef>& Tables()
     {
-        static std::map<std::string, TableDef> tables;
-        if (tables.empty())
-        {
-            tables["user"] = TableDef{ { "CardNo", "Pin", "Password", "Group", "StartTime", "EndTime", "SuperAuthorize" }, { "Pin" } };
-            tables["userauthorize"] = TableDef{ { "Pin", "AuthorizeTimezoneId", "AuthorizeDoorId" }, { "Pin", "AuthorizeDoorId" } };
-            tables["templatev10"] = TableDef{ { "Size", "UID", "Pin", "FingerID", "Valid", "Template", "Resverd", "EndTag" }, { "Pin", "FingerID" } };
-            TableDef timezone{ { "TimezoneId" }, { "TimezoneId" } };
-            const char* days[] = { "Sun", "Mon", "Tue", "Wed", "Thu", "Fri", "Sat", "Hol1", "Hol2", "Hol3" };
-            for (const char* day : days)
-            {
-                for (int i = 1; i <= 3; i++)
-                {
-                    timezone.columns.push_back(std::string(day) + "Time" + std::to_string(i));
-                }
-            }
-            tables["timezone"] = timezone;
-            tables["holiday"] = TableDef{ { "Holiday", "HolidayType", "Loop" }, { "Holiday" } };
-            tables["transaction"] = TableDef{ { "Cardno", "Pin", "Verified", "DoorID", "EventType", "InOutState", "Time_second" }, {} };
-            tables["firstcard"] = TableDef{ { "Pin", "DoorID", "TimezoneID" }, { "Pin", "DoorID" } };
-            tables["multimcard"] = TableDef{ { "Index", "DoorId", "Group1", "Group2", "Group3", "Group4", "Group5" }, { "Index" } };
-            tables["inoutfun"] = TableDef{ { "Index", "EventType", "InAddr", "OutType", "OutAddr", "OutTime", "Reserved" }, { "Index" } };
-        }
+        static const std::map<std::string, TableDef> tables = MakeTables();
         return tables;
     }
 
