@@ -203,17 +203,15 @@ extern "C"
                 continue;
             }
             Record record(pairs.begin(), pairs.end());
-            Record* target = NULL;
-            for (size_t i = 0; !table->key.empty() && i < stored.size() && !target; i++)
+            Pairs key;
+            for (const std::string& field : table->key)
             {
-                target = &stored[i];
-                for (const std::string& key : table->key)
-                {
-                    if (Value(stored[i], key) != Value(record, key))
-                    {
-                        target = NULL;
-                    }
-                }
+                key.push_back(std::make_pair(field, Value(record, field)));
+            }
+            Record* target = NULL;
+            for (size_t i = 0; !key.empty() && i < stored.size() && !target; i++)
+            {
+                target = Matches(stored[i], key) ? &stored[i] : NULL;
             }
             if (!target)
             {
