@@ -332,6 +332,7 @@ namespace ZKInBioConnector
                 {
                     this.StopRealTimeReads();
                     Thread.Sleep(100);
+                    Disconnect(h);
                     h = IntPtr.Zero;
                     this._connected = false;
                     return true;

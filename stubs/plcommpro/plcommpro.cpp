@@ -1,6 +1,7 @@
 // Stand-in for ZKTeco's PullSDK (plcommpro.dll) and the InBio/C3 panel behind it, which can't be had here.
 // Each panel is kept in memory, keyed by the ipaddress and port that it was connected with, so that a later
-// Connect to the same address finds the same data; no network is used. Only the functions that
+// Connect to the same address finds the same data; no network is used. A panel takes one connection at a
+// time: Connect fails until the last one is ended with Disconnect. Only the functions that
 // ZKInBioConnector calls are exported. One mutex guards everything: the connector's real-time timer
 // calls in from another thread.
 #include <cstdio>
@@ -29,6 +30,7 @@ namespace
         std::map<std::string, std::vector<Record> > tables;
         std::deque<Record> realTimeEvents;
         std::map<std::string, std::string> params;
+        bool connected;
     };
 
     std::mutex panelsLock;
@@ -174,7 +176,21 @@ extern "C"
         {
             panel = new Panel();
         }
+        if (panel->connected)
+        {
+            return NULL;
+        }
+        panel->connected = true;
         return panel;
+    }
+
+    void Disconnect(void* h)
+    {
+        std::lock_guard<std::mutex> guard(panelsLock);
+        if (h)
+        {
+            static_cast<Panel*>(h)->connected = false;
+        }
     }
 
     int SetDeviceData(void* h, const char* tablename, const char* data, const char* options)
