@@ -730,9 +730,10 @@ namespace ZKInBioConnector
 
                         dwEnrollNumber = Convert.ToInt32(values[1]);
                         privilege = Convert.ToInt32(values[6]);
-                        name = values[2];
+                        cardnumber = values[0].Trim();
+                        name = String.Empty;
                         enabled = true;
-                        group = values[0];
+                        group = values[3];
 
                         if (!_isC3)
                         {
@@ -860,9 +861,10 @@ namespace ZKInBioConnector
 
                                 dwEnrollNumber = Convert.ToInt32(values2[1]);
                                 privilege = Convert.ToInt32(values2[6]);
-                                name = values2[2];
+                                cardnumber = values2[0].Trim();
+                                name = String.Empty;
                                 enabled = true;
-                                group = values2[0];
+                                group = values2[3];
 
                                 if (this.NeedSentTwoCards && this.NumberToAddTwoCards > 0)
                                 {
@@ -997,9 +999,10 @@ namespace ZKInBioConnector
 
                         dwEnrollNumber = Convert.ToInt32(values[1]);
                         privilege = Convert.ToInt32(values[6]);
-                        name = values[2];
+                        cardnumber = values[0].Trim();
+                        name = String.Empty;
                         enabled = true;
-                        group = values[0];
+                        group = values[3];
 
                         if (this.NeedSentTwoCards && this.NumberToAddTwoCards > 0)
                         {
