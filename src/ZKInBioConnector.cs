@@ -1478,9 +1478,6 @@ namespace ZKInBioConnector
             try
             {                
                 String datauser = "Pin=" + enrollNumber + "\tGroup=" + idGroup;
-                String filter = "Pin=" + enrollNumber;
-                if (!listDelete.Contains(filter))
-                    listDelete.Add(filter);
                 listUser.Add(datauser);
                 return true;
             }
