@@ -1635,6 +1635,7 @@ namespace ZKInBioConnector
             sb.Append("Hol3Time2=" + Hol3Time2 + "\t");
             sb.Append("Hol3Time3=" + Hol3Time3 + "\t");
             listTimezone.Add(sb.ToString());
+            this.StartRealTimeReads();
             return true;
         }
 
