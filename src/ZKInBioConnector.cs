@@ -193,12 +193,11 @@ namespace ZKInBioConnector
                 int iPIN = 0;
                 int iinout = 0;
                 int iverifystyle = 0;
-                String strTime = "";
+                String line = "";
                 String[] pairs = null;
                 String[] rtLogInfo = null;
 
-                byte[] buffer = new byte[256];
-                BUFFERSIZE = buffer.Length;
+                byte[] buffer = new byte[BUFFERSIZE];
                 DateTime dateTime = new DateTime();
                 if (IntPtr.Zero != h)
                 {
@@ -219,8 +218,8 @@ namespace ZKInBioConnector
 
                         if (ret >= 0)
                         {
-                            strTime = Encoding.Default.GetString(buffer);
-                            pairs = strTime.Split('\r');
+                            line = Encoding.Default.GetString(buffer);
+                            pairs = line.Split('\r');
 
                             foreach (String str in pairs)
                             {
