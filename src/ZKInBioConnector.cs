@@ -1345,7 +1345,7 @@ namespace ZKInBioConnector
                         continue;
 
                     String cardnumber = "";
-                    String template = values2[5].ToString();
+                    String template = values2[5];
                     String uid = "";
                     fingerTable.Rows.Add(cardnumber, template, uid);
                 }
@@ -2211,7 +2211,7 @@ namespace ZKInBioConnector
                     int BUFFERSIZE = 1024 * 1024 * 10;
                     byte[] buffer = new byte[BUFFERSIZE];
                     GetDeviceData(h, ref buffer[0], BUFFERSIZE, tableName, data, filter, options);
-                    strResult = (Encoding.Default.GetString(buffer));
+                    strResult = Encoding.Default.GetString(buffer);
                     result = true;
                 }
                 else if (type == 1)//set
